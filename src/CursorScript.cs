@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Hides and locks the system cursor and places this object at the mouse's world point, drawn in
+/// front at z = -1.
+/// </summary>
+public class CursorScript : MonoBehaviour
+{
+    Camera cam;
+
+    // Use this for initialization
+    void Start()
+    {
+        cam = Camera.main;
+    }
+    
+    // Update is called once per frame
+    void Update()
+    {
+        Cursor.visible = false;
+        Cursor.lockState = CursorLockMode.Locked;
+        Vector3 mousePos = cam.ScreenToWorldPoint(Input.mousePosition);//puts cursor on back with mouse position in the top layer
+
+        transform.position = new Vector3(mousePos.x, mousePos.y, -1);
+    }
+}
