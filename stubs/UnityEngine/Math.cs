@@ -50,7 +50,7 @@ namespace UnityEngine
             Vector3 na = a.normalized, nb = b.normalized;
             float dot = Mathf.Clamp(Dot(na, nb), -1, 1);
             Vector3 side = (nb - na * dot).normalized;
-            if (side.magnitude == 0) return Lerp(a, b, t);
+            if (na.magnitude == 0 || nb.magnitude == 0 || side.magnitude == 0) return Lerp(a, b, t);
             float angle = MathF.Acos(dot) * t;
             return (na * MathF.Cos(angle) + side * MathF.Sin(angle)) * Mathf.Lerp(a.magnitude, b.magnitude, t);
         }

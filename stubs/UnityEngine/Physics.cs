@@ -25,6 +25,18 @@ namespace UnityEngine
         public bool IsTouchingLayers() => touching;
     }
 
+    public class Collider2D : Behaviour { }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = new Vector2(1, 1);
+    }
+
     public struct ContactPoint2D
     {
         public Vector2 point;
