@@ -31,6 +31,7 @@ namespace UnityEngine
         {
             foreach (var o in GameObject.scene.ToList()) o.Remove();
             destroys.Clear();
+            Physics2D.contacts.Clear();
             active = scene;
             pending = null;
             scenes[scene]();
@@ -41,13 +42,14 @@ namespace UnityEngine
         {
             Time.deltaTime = 1 / 60f;
             Time.time = ++frames / 60f;
-            foreach (var b in Behaviours().Where(b => b.enabled && !b.started))
+            foreach (var b in GameObject.All<MonoBehaviour>().Where(b => b.enabled && !b.started))
             {
                 b.started = true;
                 Send(b, "Start");
             }
+            Physics2D.Step(Time.deltaTime);
             foreach (var message in new[] { "Update", "LateUpdate" })
-                foreach (var b in Behaviours().Where(b => b.enabled && b.started))
+                foreach (var b in GameObject.All<MonoBehaviour>().Where(b => b.enabled && b.started))
                     Send(b, message);
             foreach (var due in destroys.Where(d => d.time <= Time.time).ToList())
             {
@@ -57,8 +59,6 @@ namespace UnityEngine
             Input.EndFrame();
             if (pending != null) Load(pending);
         }
-
-        static List<MonoBehaviour> Behaviours() => GameObject.scene.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
         // Calls the behaviour's method of that name, private or not, as the engine's messages do;
         // a script's exception is reported and the frame goes on.

@@ -66,6 +66,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
+        internal static List<T> All<T>() => scene.SelectMany(o => o.components.OfType<T>()).ToList();
         public static GameObject Find(string name) => scene.FirstOrDefault(o => o.alive && o.name == name);
         public static GameObject[] FindGameObjectsWithTag(string tag) => scene.Where(o => o.alive && o.tag == tag).ToArray();
 
