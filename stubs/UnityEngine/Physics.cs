@@ -141,8 +141,11 @@ namespace UnityEngine
         static void Report((Collider2D, Collider2D) pair, string message, Vector2 point)
         {
             foreach (var (self, other) in new[] { pair, (pair.Item2, pair.Item1) })
+            {
+                var collision = new Collision2D { gameObject = other.gameObject, contacts = new[] { new ContactPoint2D { point = point } } };
                 foreach (var behaviour in self.gameObject.components.OfType<MonoBehaviour>().ToList())
-                    Engine.Send(behaviour, message, new Collision2D { gameObject = other.gameObject, contacts = new[] { new ContactPoint2D { point = point } } });
+                    Engine.Send(behaviour, message, collision);
+            }
         }
     }
 }
