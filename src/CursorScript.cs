@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Hides and locks the system cursor and places this object at the mouse's world point, drawn in
-/// front at z = -1.
+/// Hides the system cursor, keeps it in the window and places this object at the mouse's world
+/// point, drawn in front at z = -1.
 /// </summary>
 public class CursorScript : MonoBehaviour
 {
@@ -18,7 +18,7 @@ public class CursorScript : MonoBehaviour
     void Update()
     {
         Cursor.visible = false;
-        Cursor.lockState = CursorLockMode.Locked;
+        Cursor.lockState = CursorLockMode.Confined;
         Vector3 mousePos = cam.ScreenToWorldPoint(Input.mousePosition);//puts cursor on back with mouse position in the top layer
 
         transform.position = new Vector3(mousePos.x, mousePos.y, -1);

@@ -179,7 +179,7 @@ public class GameTests
         var camera = Camera.main.transform.position;
         Assert.Equal(0, (Find("Cursor").transform.position - new Vector3(camera.x + 10, camera.y - 40 / 9f, -1)).magnitude, 3);
         Assert.False(Cursor.visible);
-        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
     }
 
     [Fact]

@@ -234,7 +234,14 @@ namespace UnityEngine
     public static class Input
     {
         static readonly Dictionary<string, float> values = new Dictionary<string, float>(), last = new Dictionary<string, float>();
-        public static Vector3 mousePosition { get; set; }
+        static Vector3 mouse;
+
+        // A locked cursor stays at the centre of the 1920 x 1080 screen.
+        public static Vector3 mousePosition
+        {
+            get => Cursor.lockState == CursorLockMode.Locked ? new Vector3(960, 540, 0) : mouse;
+            set => mouse = value;
+        }
         public static float GetAxis(string axisName) => values.GetValueOrDefault(axisName);
         public static bool GetButtonDown(string buttonName) => GetAxis(buttonName) != 0 && last.GetValueOrDefault(buttonName) == 0;
 
@@ -266,7 +273,7 @@ namespace UnityEngine
         public static void Quit() => Engine.quit = true;
     }
 
-    public enum CursorLockMode { None, Locked }
+    public enum CursorLockMode { None, Locked, Confined }
 
     public static class Cursor
     {
