@@ -7,8 +7,8 @@ using UnityEngine.SceneManagement;
 public class RespawnScript : MonoBehaviour
 {
     /// <summary>
-    /// One per pointer triangle; counts this player's falls, credits the killer's score text, and
-    /// respawns the player 5 s after death.
+    /// One per pointer triangle; credits this player's falls to the killer's score, shows this
+    /// player's score, and respawns the player 5 s after death.
     /// </summary>
     GameObject[] players;
     GameObject player;
@@ -66,24 +66,23 @@ public class RespawnScript : MonoBehaviour
             dead = false;
             spawn = true;
             timer = Time.time + 5;
-            // score counts this player's own falls but is written to the killer's text and can
-            // name the killer as winner.
-            score++; //increments score when dead
+            if (GameObject.Find(killer + " Triangle")) //increments the killer's score when dead
+                GameObject.Find(killer + " Triangle").GetComponent<RespawnScript>().score++;
 
         }
 
 
         
-        if(GameObject.Find(killer + " Text")) //used to assign playerText with respawn/death UI
+        if(GameObject.Find(newName + " Text")) //used to assign playerText with respawn/death UI
         {
-            GameObject.Find(killer + " Text").GetComponent<Text>().text = "Score: " + score;
+            GameObject.Find(newName + " Text").GetComponent<Text>().text = "Score: " + score;
 
             // The first to reach 3 wins; the "none" check keeps a later kill from overwriting the
             // winner.
             if (score >= 3 && Camera.main.GetComponent<CameraScript>().winner == "none")
             {
                 Camera.main.GetComponent<CameraScript>().gameOverBegin = true;
-                Camera.main.GetComponent<CameraScript>().winner = killer;
+                Camera.main.GetComponent<CameraScript>().winner = newName;
             }
         }
 

@@ -295,14 +295,19 @@ public class GameTests
                 pointer.dead = true;
                 Engine.Frame();
             }
+            Engine.Frame(); // the killer's pointer may show its score a frame later
         }
         Fall(green, "Ground", 3);
-        Assert.Equal("none", camera.winner);
-        Fall(Find("Blue Triangle").GetComponent<RespawnScript>(), "Red", 3);
-        Assert.Equal("Score: 3", Text("Red"));
-        Assert.Equal("Red", camera.winner);
         Fall(green, "Yellow", 1);
-        Assert.Equal("Score: 4", Text("Yellow"));
+        Assert.Equal("Score: 1", Text("Yellow"));
+        Assert.Equal("none", camera.winner);
+        Fall(Find("Blue Triangle").GetComponent<RespawnScript>(), "Red", 2);
+        Fall(green, "Red", 1);
+        Assert.Equal("Score: 3", Text("Red"));
+        Assert.Equal("Score: 0", Text("Green"));
+        Assert.Equal("Red", camera.winner);
+        Fall(green, "Yellow", 2);
+        Assert.Equal("Score: 3", Text("Yellow"));
         Assert.Equal("Red", camera.winner);
     }
 
