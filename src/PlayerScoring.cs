@@ -94,6 +94,7 @@ public class PlayerScoring : MonoBehaviour
             if (speed > 10)
             {
                 concrete = gameObject.GetComponent<AudioSource>();
+                concrete.Play();
             }
             // Sparks are parented to this body and scale with speed: speed 8 gives rate 800 and
             // start speed 80.

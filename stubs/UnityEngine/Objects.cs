@@ -196,7 +196,11 @@ namespace UnityEngine
         }
     }
 
-    public class AudioSource : Behaviour { }
+    // No sound device here: playing does nothing.
+    public class AudioSource : Behaviour
+    {
+        public void Play() { }
+    }
 
     public class Camera : Behaviour
     {
