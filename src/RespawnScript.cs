@@ -4,12 +4,12 @@ using UnityEngine.SceneManagement;
 //This script controls the respawn system
 
 
+/// <summary>
+/// One per pointer triangle; credits this player's falls to the killer's score, shows this
+/// player's score, and respawns the player 5 s after death.
+/// </summary>
 public class RespawnScript : MonoBehaviour
 {
-    /// <summary>
-    /// One per pointer triangle; credits this player's falls to the killer's score, shows this
-    /// player's score, and respawns the player 5 s after death.
-    /// </summary>
     GameObject[] players;
     GameObject player;
     int pastPlayers;
